@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class IAPData : MonoBehaviour
+{
+    public int[] Vehicles;
+    public int[] Items;
+}

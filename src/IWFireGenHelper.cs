@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class IWFireGenHelper : MonoBehaviour
+{
+	public int StartNumber;
+}

@@ -1,0 +1,57 @@
+using UnityEngine;
+
+public class IWDepotCell : IWCell
+{
+    public IWDirection TurnRightEntry;
+    public IWDirection TurnRightExit;
+    public GameObject EnterTurnRight;
+    public GameObject EnterTurnLeft;
+    public GameObject ExitTurnRight;
+    public GameObject ExitTurnLeft;
+
+
+    public void ResetDirectionArrows()
+    {
+        if (EnterTurnLeft)
+            EnterTurnLeft.SetActive(false);
+        if (EnterTurnRight)
+            EnterTurnRight.SetActive(false);
+        if (ExitTurnLeft)
+            ExitTurnLeft.SetActive(false);
+        if (ExitTurnRight)
+            ExitTurnRight.SetActive(false);
+    }
+
+    public void ShowDepotEntryDirection(IWDirection entry)
+    {
+        if (TurnRightEntry == entry)
+        {
+            if (EnterTurnRight)
+                EnterTurnRight.SetActive(true);
+        }
+        else
+        {
+            if (EnterTurnLeft)
+                EnterTurnLeft.SetActive(true);
+        }
+    }
+
+    public void ShowDepotExitDirection(IWDirection exit)
+    {
+        if (TurnRightExit == exit)
+        {
+            if (ExitTurnRight)
+                ExitTurnRight.SetActive(true);
+        }
+        else
+        {
+            if (ExitTurnLeft)
+                ExitTurnLeft.SetActive(true);
+        }
+    }
+
+    void OnEnable()
+    {
+        ResetDirectionArrows();
+    }
+}
