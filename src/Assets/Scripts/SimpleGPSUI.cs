@@ -127,6 +127,7 @@ public class SimpleGPSUI : MonoBehaviour
 
 		Time.timeScale = 0f;
 		AudioListener.pause = true;
+		UpdateTime();
 	}
 
 	private void UpdateTime()

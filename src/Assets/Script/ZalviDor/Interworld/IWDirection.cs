@@ -1,0 +1,7 @@
+public enum IWDirection
+{
+    IWNorth,
+    IWEast,
+    IWSouth,
+    IWWest
+}

@@ -1,0 +1,8 @@
+public class IWHelper
+{
+    public enum Distance
+    {
+        Near,
+        Far
+    }
+}

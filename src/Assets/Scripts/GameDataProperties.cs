@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GameDataProperties : MonoBehaviour
+{
+    public int[] DepotMods = new int[0];
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Tag : MonoBehaviour
+{
+    public object ObjectValue;
+}
