@@ -128,6 +128,7 @@ public class World
         foreach (UIButton b in gps.GetComponent<SimpleGPSUI>().FireEmergencies)
         {
             b.gameObject.AddComponent<Tag>();
+            EventDelegate.Add(b.onClick, gps.GetComponent<SimpleGPSUI>().OnNavigateFire);
             b.gameObject.AddComponent<WidgetHelper>().Widgets = new UIWidget[] { Make("Label", b.transform, true, typeof(UILabel)).GetComponent<UILabel>(), Make("Icon", b.transform, true, typeof(UISprite)).GetComponent<UISprite>() };
         }
         Make("FireUI", menu.transform, false, typeof(FireUI));
@@ -141,7 +142,7 @@ public class World
         return helper;
     }
 
-    public static World Build()
+    public static World Build(string savePath = null)
     {
         foreach (GameObject go in Resources.FindObjectsOfTypeAll<GameObject>())
         {
@@ -162,6 +163,7 @@ public class World
 
         GameObject world = Make("Interworld", null, false);
         w.Manager = world.AddComponent<IWManager>();
+        w.Manager.SavePath = savePath ?? w.Manager.SavePath;
         w.Manager.CellPrefabs = new IWCell[] { Prefab<IWCell>("Road"), Prefab<IWRTIntersection>("RTIntersection"), Prefab<IWRoundabout>("Roundabout"), Prefab<IWOverpassIntersection>("Overpass"), Prefab<IWFuelStationCell>("FuelStationCell"), Prefab<IWDepotCell>("DepotCell"), Prefab<IWFireDepotCell>("FireDepotCell") };
         foreach (IWCell cell in w.Manager.CellPrefabs)
         {
