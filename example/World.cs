@@ -31,7 +31,7 @@ public class World
     // Fills the empty art and widget fields with blank placeholders: hidden objects, plain widgets.
     public static void Fill(Component c)
     {
-        foreach (FieldInfo f in c.GetType().GetFields())
+        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
         {
             Type t = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
             if (f.GetValue(c) != null || (t != typeof(GameObject) && Array.Find(_placeholders, delegate(Type p) { return p.IsAssignableFrom(t); }) == null))

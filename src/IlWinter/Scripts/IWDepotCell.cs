@@ -54,4 +54,10 @@ public class IWDepotCell : IWCell
     {
         ResetDirectionArrows();
     }
+
+    public override void HideDirectionArrow()
+    {
+        base.HideDirectionArrow();
+        ResetDirectionArrows();
+    }
 }

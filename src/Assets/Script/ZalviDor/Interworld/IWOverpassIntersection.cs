@@ -117,11 +117,11 @@ public class IWOverpassIntersection : IWCell
 
         if (arrow != null)
         {
-            arrow.SetActive(true);
             if (_activeDirectionArrow)
             {
                 _activeDirectionArrow.SetActive(false);
             }
+            arrow.SetActive(true);
             _activeDirectionArrow = arrow;
         }
     }
