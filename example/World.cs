@@ -92,13 +92,13 @@ public class World
     {
         IWAsset route = Prefab<IWAsset>("Pedestrians");
         IWNPCTarget[] targets = new IWNPCTarget[3];
-        for (int i = 2; i >= 0; i--)
+        for (int i = 0; i < 3; i++)
         {
             targets[i] = Make("Target" + i, route.transform, true).AddComponent<IWNPCTarget>();
-            targets[i].Id = i;
             targets[i].transform.localPosition = new Vector3(0, 0, i * 10 - 10);
-            targets[i].NextTargets = i < 2 ? new NPCMovementTarget[] { targets[i + 1] } : new NPCMovementTarget[0];
         }
+        targets[0].NextTargets = new NPCMovementTarget[] { targets[1] };
+        targets[1].NextTargets = new NPCMovementTarget[] { targets[2] };
         IWNPCMovement npc = Make("Pedestrian", route.transform, true, typeof(Animator)).AddComponent<IWNPCMovement>();
         npc.transform.localPosition = targets[0].transform.localPosition;
         npc.Target = targets[1];
