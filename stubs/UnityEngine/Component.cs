@@ -90,11 +90,6 @@ namespace UnityEngine
             co.Step();
             return co;
         }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
     }
 
     public sealed class Transform : Component

@@ -151,17 +151,14 @@ namespace UnityEngine
                 return;
             }
             bool was = activeInHierarchy;
-            _activeSelf = value;
-            if (was != activeInHierarchy)
+            if (was)
             {
-                if (value)
-                {
-                    Activate();
-                }
-                else
-                {
-                    Deactivate(false);
-                }
+                Deactivate(false);
+            }
+            _activeSelf = value;
+            if (!was && activeInHierarchy)
+            {
+                Activate();
             }
         }
 
