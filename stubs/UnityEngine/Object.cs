@@ -68,7 +68,7 @@ namespace UnityEngine
                 bool stub = t.Assembly == typeof(Object).Assembly;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || !(f.IsPublic || (stub && component)))
+                    if (f.IsDefined(typeof(NonSerializedAttribute), false) || !(f.IsPublic || (stub && component)))
                     {
                         continue;
                     }
@@ -108,7 +108,7 @@ namespace UnityEngine
                 }
                 return dst;
             }
-            if (t.IsClass && t.IsSerializable && t.Assembly != typeof(object).Assembly)
+            if (t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && t.Assembly != typeof(object).Assembly)
             {
                 object dst = Activator.CreateInstance(t, true);
                 CopyFields(value, dst, map, false);
