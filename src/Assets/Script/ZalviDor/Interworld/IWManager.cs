@@ -36,7 +36,8 @@ public class IWManager : MonoBehaviour
         Load(Path.Combine(Application.dataPath, SavePath));
         foreach (IWQualityData q in LowQuality)
         {
-            _quality[Array.IndexOf(AssetPrefabs, q.Normal)] = new IWQuality(Array.IndexOf(AssetPrefabs, q.Normal), Array.IndexOf(AssetPrefabs, q.Low));
+            int normal = Array.IndexOf(AssetPrefabs, q.Normal);
+            _quality[normal] = new IWQuality(normal, Array.IndexOf(AssetPrefabs, q.Low));
         }
     }
 
