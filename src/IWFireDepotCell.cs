@@ -72,8 +72,9 @@ public class IWFireDepotCell : IWCell
 		}
 	}
 
-	private void OnEnable()
+	protected override void OnEnable()
 	{
+		base.OnEnable();
 		ResetDirectionArrows();
 	}
 

@@ -53,8 +53,9 @@ public class IWFuelStationCell : IWCell
 		}
 	}
 
-	private void OnEnable()
+	protected override void OnEnable()
 	{
+		base.OnEnable();
 		ResetDirectionArrows();
 	}
 

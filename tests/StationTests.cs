@@ -78,6 +78,10 @@ public class StationTests
         Assert.True(w.Climate.TimeOfDay > restored);
         Assert.True(w.Climate.Effects[0].activeSelf);
         Assert.False(depot.DepConf.Audio.isPlaying);
+        w.Vehicle.transform.position = Vector3.zero;
+        Engine.RunFrame();
+        Assert.Equal("0_0 0_1 1_0", string.Join(" ", new System.Collections.Generic.SortedSet<string>(w.Manager.LoadedCells.Keys)));
+        Assert.Same(w.Player.Cell, w.Player.Cell.North.South);
     }
 
     [Fact]

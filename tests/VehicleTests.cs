@@ -75,16 +75,17 @@ public class VehicleTests
     public void ReverseLightsRiseInReverseAndFallAfter()
     {
         World w = World.Build();
-        w.Start();
         Drivetrain drive = w.Vehicle.GetComponent<Drivetrain>();
         Material mat = w.Vehicle.GetComponent<ReverseLights>().ReverseMat;
+        mat.SetFloat("_Intensity", 0.4f);
+        w.Start();
         drive.gear = drive.firstReverse;
-        World.Frames(3);
-        Assert.InRange(mat.GetFloat("_Intensity"), 0.5f, 0.7f);
-        World.Frames(10);
-        Assert.InRange(mat.GetFloat("_Intensity"), 1f, 1.2f);
+        World.Frames(1);
+        Assert.InRange(mat.GetFloat("_Intensity"), 0.55f, 0.7f);
+        World.Frames(12);
+        Assert.InRange(mat.GetFloat("_Intensity"), 1.4f, 1.6f);
         drive.gear = drive.firstReverse + 1;
         World.Frames(10);
-        Assert.InRange(mat.GetFloat("_Intensity"), -0.2f, 0f);
+        Assert.InRange(mat.GetFloat("_Intensity"), 0.2f, 0.4f);
     }
 }

@@ -21,6 +21,7 @@ public class ReverseLights : MonoBehaviour
 				ReverseMat.SetFloat("_Intensity", startValue);
 			}
 		}
+		intensityValue = startValue;
 	}
 
 	public void Initialize(Material mat)

@@ -50,8 +50,9 @@ public class IWDepotCell : IWCell
         }
     }
 
-    void OnEnable()
+    protected override void OnEnable()
     {
+        base.OnEnable();
         ResetDirectionArrows();
     }
 

@@ -56,6 +56,16 @@ public class IWCell : MonoBehaviour
         _activeDirectionArrow = DirectionArrow;
     }
 
+    // Enabled again (IWDepot, once the vehicle may leave): the player's cell reloads its neighbours.
+    protected virtual void OnEnable()
+    {
+        IWPlayer player = IWPlayer.Instance;
+        if (!_loading && player != null && player.Cell == this)
+        {
+            IWManager.Instance.UpdatePlayerCell(this, player.Waypoint);
+        }
+    }
+
     public virtual void HideDirectionArrow()
     {
         if (_activeDirectionArrow)
