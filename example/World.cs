@@ -155,7 +155,7 @@ public class World
         World w = new World();
         GameObject gm = Make("GameManager", null, false, typeof(PerformanceStats));
         w.Game = gm.AddComponent<IWGameManager>();
-        w.Game.GameDataPrefab = Make("GameData", null, false);
+        w.Game.GameDataPrefab = Make("GameData", null, true);
         w.Game.GameDataPrefab.AddComponent<GameDataProperties>().DepotMods = new int[] { 1, 0, 1, 0 };
         gm.SetActive(true);
         w.Menu = BuildMenu();
@@ -205,6 +205,7 @@ public class World
         map.MinimapCellPrefab = Make("MapTile", null, false, typeof(UITexture));
         map.MinimapCellPrefab.GetComponent<UITexture>().width = map.MapTexSize;
         map.MinimapCellPrefab.GetComponent<UITexture>().height = map.MapTexSize;
+        map.MinimapCellPrefab.GetComponent<UITexture>().pivot = UIWidget.Pivot.BottomLeft;
         map.gameObject.SetActive(true);
         return map;
     }
@@ -213,7 +214,7 @@ public class World
     public void Start()
     {
         Vehicle.SetActive(true);
-        IWCell cell = Manager.GetCell(0, 0, 0, 0, IWDirection.IWNorth);
+        IWCell cell = Manager.GetCell(0, 0, Manager.Cells["0_0"].altitude, 0, IWDirection.IWNorth);
         Player.Initialize(cell, cell.GetComponentInChildren<TrafficWaypoint>());
         Engine.RunFrame();
     }

@@ -45,9 +45,12 @@ public static class NGUIText
 
 public class UIWidget : MonoBehaviour
 {
+    public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
+
     public Color color = Color.white;
     public int width = 100;
     public int height = 100;
+    public Pivot pivot = Pivot.Center;
 }
 
 public class UILabel : UIWidget
@@ -93,7 +96,8 @@ public class UIPanel : MonoBehaviour
 
     public bool IsVisible(UIWidget w)
     {
-        Vector3 p = w.transform.position - transform.position;
+        // The pivot's column and row (left to right, top to bottom) give the widget's centre.
+        Vector3 p = w.transform.position - transform.position + w.transform.rotation * new Vector3((1 - (int)w.pivot % 3) * w.width, ((int)w.pivot / 3 - 1) * w.height, 0) / 2f;
         return Mathf.Abs(p.x - baseClipRegion.x) < (w.width + baseClipRegion.z) / 2 && Mathf.Abs(p.y - baseClipRegion.y) < (w.height + baseClipRegion.w) / 2;
     }
 }

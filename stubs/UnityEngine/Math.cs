@@ -175,7 +175,9 @@ namespace UnityEngine
                 wa = (float)Math.Sin((1 - t) * angle) / sin;
                 wb = (float)Math.Sin(t * angle) / sin;
             }
-            return new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb);
+            Quaternion q = new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb);
+            float len = (float)Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
+            return new Quaternion(q.x / len, q.y / len, q.z / len, q.w / len);
         }
 
         public static Quaternion operator *(Quaternion a, Quaternion b)

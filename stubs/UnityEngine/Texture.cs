@@ -72,10 +72,11 @@ namespace UnityEngine
             byte[] rgba = new byte[_pixels.Length * 4];
             for (int i = 0; i < _pixels.Length; i++)
             {
-                rgba[i * 4] = _pixels[i].r;
-                rgba[i * 4 + 1] = _pixels[i].g;
-                rgba[i * 4 + 2] = _pixels[i].b;
-                rgba[i * 4 + 3] = _pixels[i].a;
+                Color32 c = _pixels[FileRow(i)];
+                rgba[i * 4] = c.r;
+                rgba[i * 4 + 1] = c.g;
+                rgba[i * 4 + 2] = c.b;
+                rgba[i * 4 + 3] = c.a;
             }
             MemoryStream stream = new MemoryStream();
             new ImageWriter().WriteJpg(rgba, width, height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, stream, 75);
@@ -88,9 +89,15 @@ namespace UnityEngine
             Allocate(image.Width, image.Height);
             for (int i = 0; i < _pixels.Length; i++)
             {
-                _pixels[i] = new Color32(image.Data[i * 4], image.Data[i * 4 + 1], image.Data[i * 4 + 2], image.Data[i * 4 + 3]);
+                _pixels[FileRow(i)] = new Color32(image.Data[i * 4], image.Data[i * 4 + 1], image.Data[i * 4 + 2], image.Data[i * 4 + 3]);
             }
             return true;
+        }
+
+        // An image file holds the top row first; a texture's row 0 is the bottom one.
+        private int FileRow(int i)
+        {
+            return (height - 1 - i / width) * width + i % width;
         }
     }
 }
