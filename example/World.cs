@@ -69,7 +69,10 @@ public class World
     {
         IWFire fire = Prefab<IWFire>("Fire");
         fire.Name = "Barn";
-        fire.Hose.AddComponent<Hose>().hoseWaterSystems = new ParticleSystem[] { Make("Water", fire.Hose.transform, true, typeof(ParticleSystem)).GetComponent<ParticleSystem>() };
+        ParticleSystem water = Make("Water", fire.Hose.transform, true, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+        ParticleSystem.EmissionModule em = water.emission;
+        em.rateOverTimeMultiplier = 750;
+        fire.Hose.AddComponent<Hose>().hoseWaterSystems = new ParticleSystem[] { water };
         Box("Trigger", fire.transform, new Vector3(20, 4, 20), "Untagged").gameObject.AddComponent<FireTriggerHelper>();
         IWFire.FireLod lod = new IWFire.FireLod();
         lod.LodObject = Make("Lod0", fire.transform, false);

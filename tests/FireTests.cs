@@ -22,7 +22,6 @@ public class FireTests
     {
         IWFire fire = LoadFire(w, false);
         VehicleInputManager vim = w.Game.VIM;
-        vim.Suppressant = 20;
         vim.Water = water;
         w.Menu.Fire.gameObject.SetActive(true);
         fire.StartFireFight(vim, w.Menu.Fire);
@@ -38,15 +37,15 @@ public class FireTests
         IWFire fire = StartFight(w, 500);
         Assert.False(w.Vehicle.activeSelf);
         Assert.False(fire.DefaultObject.activeSelf);
-        WaterParticles collider = fire.ActiveLod.Fires[0].FireCollider;
+        w.Menu.Fire.SendMessage("OnPress", true);
+        w.Menu.Fire.SendMessage("OnDrag", new Vector2(0, 100));
+        World.Frames(10);
+        Assert.Equal(52f, fire.ActiveLod.FireHealth, 2);
+        w.Menu.Fire.SendMessage("OnPress", false);
         HUDText hud = w.Menu.Fire.HealthText[0];
         bool said = false;
-        for (int i = 0; i < 100 && !said; i++)
+        for (int i = 0; i < 600 && !said; i++)
         {
-            for (int hit = 0; hit < 5; hit++)
-            {
-                collider.SendMessage("OnParticleCollision", fire.Hose);
-            }
             Engine.RunFrame();
             said = hud.Entries.Exists(delegate(HUDText.Entry e) { return e.text == "Extinguished!"; });
         }
@@ -55,6 +54,7 @@ public class FireTests
         Assert.True(w.Game.VIM.Water < 500);
         Assert.Equal(Mathf.CeilToInt(w.Game.VIM.Water) + " / 500", w.Menu.WaterAmount.text);
         Assert.True(fire.Steam.particleCount > 0);
+        Assert.Equal(-3f, fire.Steam.transform.position.z - fire.transform.position.z, 2);
         Assert.InRange(fire.Hose.transform.localEulerAngles.y, 10f, 15f);
 
         w.Menu.Fire.SendMessage("OnPress", true);

@@ -1,5 +1,5 @@
 // Stand-in for Standard Assets' fire hose effect: its power rises while the screen is touched and
-// drives the emission of its water particle systems.
+// plays its water particle systems while it is up.
 using UnityEngine;
 
 namespace UnityStandardAssets.Effects
@@ -19,8 +19,6 @@ namespace UnityStandardAssets.Effects
             _power = Input.GetMouseButton(0) ? Mathf.MoveTowards(_power, maxPower, Time.deltaTime * changeSpeed * maxPower) : 0f;
             foreach (ParticleSystem ps in hoseWaterSystems)
             {
-                ParticleSystem.EmissionModule em = ps.emission;
-                em.rateOverTimeMultiplier = _power;
                 if (_power > 0)
                 {
                     ps.Play();

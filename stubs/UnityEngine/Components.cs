@@ -77,7 +77,9 @@ namespace UnityEngine
 
     public enum ParticleSystemStopBehavior { StopEmittingAndClear, StopEmitting }
 
-    // Particles are only counted: Emit adds them, Stop clears them unless it only stops emitting.
+    // Particles are only counted: Emit adds them, Stop clears them unless it only stops emitting. Each
+    // frame a playing system emits its rate x deltaTime along its forward axis; they all meet the first
+    // collider on that line, which gets one OnParticleCollision.
     public class ParticleSystem : Component
     {
         private float _sizemul = 1f;
@@ -85,6 +87,10 @@ namespace UnityEngine
         private float _lifemul = 1f;
         private float _ratemul = 1f;
         private bool _playing;
+        private float _due;
+        internal int _hits;
+        internal Vector3 _hitPoint;
+        internal GameObject _hitObject;
 
         public int particleCount;
         public bool isPlaying { get { return _playing; } }
@@ -93,6 +99,26 @@ namespace UnityEngine
 
         public void Play() { _playing = true; }
         public void Emit(int count) { particleCount += count; }
+
+        internal void Simulate()
+        {
+            _hitObject = null;
+            if (!_playing)
+            {
+                return;
+            }
+            _due += _ratemul * Time.deltaTime;
+            _hits = (int)_due;
+            _due -= _hits;
+            Emit(_hits);
+            RaycastHit hit;
+            if (_hits > 0 && Physics.Raycast(new Ray(transform.position, transform.rotation * Vector3.forward), out hit))
+            {
+                _hitPoint = hit.point;
+                _hitObject = hit.collider.gameObject;
+                _hitObject.SendMessage("OnParticleCollision", gameObject);
+            }
+        }
 
         public void Stop(bool withChildren = true, ParticleSystemStopBehavior stopBehavior = ParticleSystemStopBehavior.StopEmitting)
         {
@@ -121,6 +147,25 @@ namespace UnityEngine
             internal EmissionModule(ParticleSystem ps) { _ps = ps; }
 
             public float rateOverTimeMultiplier { get { return _ps._ratemul; } set { _ps._ratemul = value; } }
+        }
+    }
+
+    public struct ParticleCollisionEvent
+    {
+        public Vector3 intersection { get; internal set; }
+    }
+
+    public static class ParticlePhysicsExtensions
+    {
+        // The particles of ps that hit go in this frame.
+        public static int GetCollisionEvents(this ParticleSystem ps, GameObject go, List<ParticleCollisionEvent> collisionEvents)
+        {
+            collisionEvents.Clear();
+            for (int i = 0; ps._hitObject == go && i < ps._hits; i++)
+            {
+                collisionEvents.Add(new ParticleCollisionEvent { intersection = ps._hitPoint });
+            }
+            return collisionEvents.Count;
         }
     }
 
