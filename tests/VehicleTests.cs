@@ -87,5 +87,10 @@ public class VehicleTests
         drive.gear = drive.firstReverse + 1;
         World.Frames(10);
         Assert.InRange(mat.GetFloat("_Intensity"), 0.2f, 0.4f);
+
+        mat.SetFloat("_Intensity", 0.4f);
+        w.Vehicle.AddComponent<ReverseLights>().Initialize(mat);
+        World.Frames(10);
+        Assert.Equal(0.4f, mat.GetFloat("_Intensity"));
     }
 }

@@ -33,6 +33,7 @@ public class ReverseLights : MonoBehaviour
 			intensityValue = InitialIntensity;
 			ReverseMat.SetFloat ("_Intensity", intensityValue);
 		}
+		startValue = intensityValue;
 	}
 	
 	void FixedUpdate ()
