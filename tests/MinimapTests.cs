@@ -6,7 +6,7 @@ public class MinimapTests
 {
     private static string _tile;
 
-    private static IWMinimap BuildMap(World w, string folder, bool fresh)
+    private static IWMinimap BuildMap(World w, string folder, bool fresh, int texSize = 512)
     {
         if (fresh && Directory.Exists(folder))
         {
@@ -16,6 +16,7 @@ public class MinimapTests
         _tile = Path.Combine(folder, "interworld0_0-1.jpg");
         w.Start();
         IWMinimap map = w.AddMinimap();
+        map.MapTexSize = texSize;
         for (int i = 0; i < 50 && !map.IsReady(); i++)
         {
             Engine.RunFrame();
@@ -59,6 +60,10 @@ public class MinimapTests
         BuildMap(World.Build(), folder, false);
         Assert.Equal(frame + 2, Time.frameCount);
         Assert.Equal(written, File.GetLastWriteTimeUtc(_tile));
+
+        File.WriteAllBytes(Path.Combine(folder, "interworld0_10-1.jpg"), new byte[0]);
+        BuildMap(World.Build(), folder, false, 64);
+        Assert.True(File.Exists(Path.Combine(folder, "interworld0_1-1.jpg")));
     }
 
     [Fact]

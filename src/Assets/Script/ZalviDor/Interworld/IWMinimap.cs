@@ -245,7 +245,7 @@ public class IWMinimap : MonoBehaviour
             int texy0 = (y - _miny) / _cntpertex;
 
             string texkey = texx0 + "_" + texy0;
-            string testname = cacheFileName + texkey;
+            string testname = cacheFileName + texkey + "-";
 
             bool mmfileFound = false;
             if (_cacheFiles != null)
