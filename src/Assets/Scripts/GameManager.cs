@@ -51,7 +51,7 @@ public class GameManager : MonoBehaviour
                 GameObject go = GameObject.Find("_GameData_");
                 if (go == null)
                 {
-                    go = (GameObject)GameObject.Instantiate(GameDataPrefab);
+                    go = GameObject.Instantiate(GameDataPrefab);
                     go.name = "_GameData_";
                 }
                 _gamedata = go.GetComponent<GameDataProperties>();

@@ -140,7 +140,6 @@ public class SimpleGPSUI : MonoBehaviour
 				var fdata = tag.ObjectValue as FireObjectData;
 				var helper = FireEmergencies[i].GetComponent<WidgetHelper>();
 				var lbl = helper.Widgets[0] as UILabel;
-				var icon = helper.Widgets[1] as UISprite;
 				
 				lbl.text = fdata.Name + ", " + fdata.LastGPSDistance + " km, " + SSTools.FormatTime(fdata.FireTime - SSTools.Seconds());
 			}

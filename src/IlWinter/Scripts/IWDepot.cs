@@ -29,7 +29,6 @@ public class IWDepot : IWAsset
     {
         if (Time.time > _time)
         {
-            IWGameManager iwgm = GameManager.Instance() as IWGameManager;
             _time = Time.time + 1;
             IWPlayer player = IWPlayer.Instance;
             bool veh = false;
