@@ -173,7 +173,7 @@ public class IWMinimap : MonoBehaviour
             if (iwp)
             {
                 Vector3 playerPos = iwp.Transf.position - _shift;
-                Vector3 shiftPos = new Vector3(playerPos.z * Size / 108.0f, -playerPos.x * Size / 108.0f, 0);
+                Vector3 shiftPos = new Vector3(playerPos.z * Size / IWManager.CellSize, -playerPos.x * Size / IWManager.CellSize, 0);
 
                 foreach (var data in _minimapCells)
                 {
